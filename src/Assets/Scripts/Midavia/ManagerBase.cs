@@ -1,0 +1,7 @@
+public abstract class ManagerBase<T> : IManager
+{
+	public static T Get()
+	{
+		return MetaManager.Get().GetManager<T>();
+	}
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class Timer : Trigger
+{
+	public bool loopTrigger = true;
+	public float cooldown = 3;
+	private float currentCoolDown = -1;
+
+	// Use this for initialization
+	void Start ()
+	{
+		if (currentCoolDown == -1) {
+			currentCoolDown = cooldown;
+		}
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+		base.Update();
+		if (currentCoolDown == -1) {
+			return;
+		}
+		currentCoolDown -= Time.deltaTime;
+		if (currentCoolDown <= 0) {
+			if(loopTrigger) {
+				currentCoolDown = cooldown;
+				TriggerTriggerables();
+			} else {
+				currentCoolDown = -1;
+			}
+		}
+	}
+
+	public void SetCurrentCooldown(float overrideCooldown)
+	{
+		currentCoolDown = overrideCooldown;
+	}
+}
