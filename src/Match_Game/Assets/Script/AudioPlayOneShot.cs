@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class AudioPlayOneShot : MonoBehaviour
+{
+    public AudioClip clip;
+
+    public void play()
+    {
+        GetComponent<AudioSource>().PlayOneShot(clip);
+    }
+}

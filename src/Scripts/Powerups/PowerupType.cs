@@ -1,0 +1,5 @@
+public enum PowerupType {
+    FIRERATE,
+    QUICKSHOT,
+    SPEED
+}

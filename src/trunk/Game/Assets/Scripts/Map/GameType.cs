@@ -1,0 +1,6 @@
+public enum GameType
+{
+    DEATHMATCH,
+    TIMELIMIT,
+    KINGOFTHEDOT
+}
