@@ -128,8 +128,10 @@ namespace UnityEngine
 			var before = contacts;
 			contacts = now;
 			foreach (var pair in now)
+			{
 				if (!before.ContainsKey(pair.Key)) Tell(pair.Key, pair.Value, "Enter");
-				else if (pair.Value) Tell(pair.Key, true, "Stay");
+				Tell(pair.Key, pair.Value, "Stay");
+			}
 			foreach (var pair in before)
 				if (!now.ContainsKey(pair.Key)) Tell(pair.Key, pair.Value, "Exit");
 		}
