@@ -284,6 +284,7 @@ public class Prefabs
 		foreach (ConnectionDirections direction in System.Enum.GetValues(typeof(ConnectionDirections)))
 		{
 			var side = Make(ConnectionDirectionHelper.ToString(direction), borders.transform);
+			side.transform.localPosition = Quaternion.Euler(0, 0, ConnectionDirectionHelper.GetAngleFromDirection(direction)) * new Vector3(0, 5);
 			var wall = Make("Wall", side.transform);
 			Sprite(wall);
 			side.AddComponent<DisableChildren>().objects.Add(wall);
