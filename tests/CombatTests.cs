@@ -18,6 +18,18 @@ public class CombatTests : GameTest
 		Run(2);
 	}
 
+	// cat 1 shoots one projectile to the right, where the arena is open; cat 2 stands aside
+	static GameObject ShootOnceAcrossTheOpenSide()
+	{
+		StartMatch();
+		Place(new Vector2(6, 0), new Vector2(11, -8));
+		Aim(1, 0);
+		Input.SetAxis("triggersP1", 1);
+		Run(1);
+		Input.SetAxis("triggersP1", 0);
+		return GameObject.Find("Projectile(Clone)");
+	}
+
 	[Fact]
 	public void CatMovesAimsAndIsSlowedByAMovementModifier()
 	{
@@ -62,13 +74,7 @@ public class CombatTests : GameTest
 	[Fact]
 	public void ProjectileSlowsDownAndExpires()
 	{
-		StartMatch();
-		Place(new Vector2(6, 0), new Vector2(11, -8));
-		Aim(1, 0);
-		Input.SetAxis("triggersP1", 1);
-		Run(1);
-		Input.SetAxis("triggersP1", 0);
-		var projectile = GameObject.Find("Projectile(Clone)");
+		var projectile = ShootOnceAcrossTheOpenSide();
 		var body = projectile.GetComponent<Rigidbody2D>();
 		Run(70);
 		Assert.Equal(15, body.velocity.x, 1);
@@ -82,14 +88,9 @@ public class CombatTests : GameTest
 	[Fact]
 	public void DeathsScoreSuicideAndTrapDeathAgainstTheDeadCatsPlayer()
 	{
-		StartMatch();
-		Place(new Vector2(6, 0), new Vector2(11, -8));
-		Aim(1, 0);
-		Input.SetAxis("triggersP1", 1);
-		Run(1);
-		Input.SetAxis("triggersP1", 0);
+		var projectile = ShootOnceAcrossTheOpenSide();
 		Run(10);
-		Cat(1).transform.position = GameObject.Find("Projectile(Clone)").transform.position + new Vector3(1, 0);
+		Cat(1).transform.position = projectile.transform.position + new Vector3(1, 0);
 		Run(5);
 		Assert.Null(Cat(1));
 		Assert.Equal(-1, Player(1).GetKills());

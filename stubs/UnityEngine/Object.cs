@@ -150,13 +150,13 @@ namespace UnityEngine
 
 		static Vector3 Divide(Vector3 a, Vector3 b) => new Vector3(a.x / b.x, a.y / b.y, a.z / b.z);
 
-		public Vector3 TransformPoint(Vector3 p)
+		internal Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 q = localRotation * Vector3.Scale(localScale, p) + localPosition;
 			return parentTransform is null ? q : parentTransform.TransformPoint(q);
 		}
 
-		public Vector3 InverseTransformPoint(Vector3 p)
+		internal Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 q = parentTransform is null ? p : parentTransform.InverseTransformPoint(p);
 			return Divide(Quaternion.Inverse(localRotation) * (q - localPosition), localScale);

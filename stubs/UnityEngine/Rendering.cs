@@ -42,7 +42,6 @@ namespace UnityEngine
 		Vector3[] positions = new Vector3[0];
 
 		public void SetPositions(Vector3[] points) => positions = (Vector3[])points.Clone();
-		public Vector3 GetPosition(int index) => positions[index];
 	}
 
 	public class TrailRenderer : Renderer
@@ -67,8 +66,8 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		public AudioClip lastPlayed;
-		public void PlayOneShot(AudioClip clip) => lastPlayed = clip;
+		// no sound here
+		public void PlayOneShot(AudioClip clip) { }
 	}
 
 	/// <summary>An orthographic camera looking at the XY plane.</summary>
