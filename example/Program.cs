@@ -29,7 +29,8 @@ public static class Program
 				continue;
 			try
 			{
-				quit |= Run(words);
+				if (Run(words))
+					quit = true;
 			}
 			catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
 			{
