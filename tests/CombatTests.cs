@@ -18,12 +18,18 @@ public class CombatTests : GameTest
 		Run(2);
 	}
 
-	// cat 1 shoots one projectile to the right, where the arena is open; cat 2 stands aside
-	static GameObject ShootOnceAcrossTheOpenSide()
+	// cat 1 at (6, 0) aims to the right, where the arena of seed 7 is open
+	static void AimRightAcrossTheOpenSide(Vector2 cat2)
 	{
 		StartMatch();
-		Place(new Vector2(6, 0), new Vector2(11, -8));
+		Place(new Vector2(6, 0), cat2);
 		Aim(1, 0);
+	}
+
+	// cat 1 shoots one projectile to the right; cat 2 stands aside
+	static GameObject ShootOnceAcrossTheOpenSide()
+	{
+		AimRightAcrossTheOpenSide(new Vector2(11, -8));
 		Input.SetAxis("triggersP1", 1);
 		Run(1);
 		Input.SetAxis("triggersP1", 0);
@@ -59,9 +65,7 @@ public class CombatTests : GameTest
 	[Fact]
 	public void ProjectileKillsTheCatItHitsAndScoresForTheShooter()
 	{
-		StartMatch();
-		Place(new Vector2(6, 0), new Vector2(11, 0));
-		Aim(1, 0);
+		AimRightAcrossTheOpenSide(new Vector2(11, 0));
 		Input.SetAxis("triggersP1", 1);
 		Run(25);
 		Assert.Null(Cat(2));
@@ -103,9 +107,7 @@ public class CombatTests : GameTest
 	[Fact]
 	public void LinkChainsTheHitCatPullsItAndLetsGoOnTheNextPress()
 	{
-		StartMatch();
-		Place(new Vector2(6, 0), new Vector2(11, 0));
-		Aim(1, 0);
+		AimRightAcrossTheOpenSide(new Vector2(11, 0));
 		Input.SetAxis("buttonRBP1", 1);
 		Run(20);
 		var chain = Cat(1).GetComponent<LinkChain>();
@@ -123,9 +125,7 @@ public class CombatTests : GameTest
 	[Fact]
 	public void PushWaveShovesTheOtherCatAndCreditsThePusher()
 	{
-		StartMatch();
-		Place(new Vector2(6, 0), new Vector2(8, 0));
-		Aim(1, 0);
+		AimRightAcrossTheOpenSide(new Vector2(8, 0));
 		Input.SetAxis("triggersP1", -1);
 		Run(20);
 		Assert.True(Cat(2).transform.position.x > 8.3f);

@@ -68,7 +68,7 @@ public abstract class GameTest : IDisposable
 
 	protected static Player Player(int number) => PlayerManager.Get().GetPlayer(number).GetComponent<Player>();
 
-	/// <summary>Puts cat 2 at an offset from cat 1, on an open spot of the arena.</summary>
+	/// <summary>Puts the two cats where a test needs them.</summary>
 	protected static void Place(Vector2 cat1, Vector2 cat2)
 	{
 		Cat(1).transform.position = cat1;
