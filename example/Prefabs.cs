@@ -174,10 +174,7 @@ public class Prefabs
 
 	void BuildArena()
 	{
-		spawnMarker = Make("SpawnMarker");
-		Sprite(spawnMarker);
-		Box(spawnMarker, 1, true);
-		spawnMarker.AddComponent<SpawnMarkerBehavior>();
+		spawnMarker = SpawnMarker(holder, 0);
 
 		lazerWall = Make("LazerWall");
 		lazerWall.AddComponent<LineRenderer>();
@@ -209,10 +206,7 @@ public class Prefabs
 		emptyTile = Tile("EmptyTile", ConnectivityState.empty, ConnectivityState.empty);
 
 		spawnTile = Tile("SpawnTile", all, all);
-		var marker = Make("SpawnMarker", spawnTile.transform, -2.5f, 0);
-		Sprite(marker);
-		Box(marker, 1, true);
-		marker.AddComponent<SpawnMarkerBehavior>();
+		var marker = SpawnMarker(spawnTile.transform, -2.5f);
 		var wrapped = Make("WrappedSpawn", spawnTile.transform, 2.5f, 0);
 		wrapped.AddComponent<Trigger>();
 		wrapped.AddComponent<PrefabWrapper>().prefab = spawnMarker;
@@ -262,6 +256,15 @@ public class Prefabs
 		bigTileRight = Tile("BigTileRight", all, all);
 		bigTileLeft = Tile("BigTileLeft", all, all);
 		bigTileLeft.NeighborRight = bigTileRight;
+	}
+
+	static GameObject SpawnMarker(Transform parent, float x)
+	{
+		var marker = Make("SpawnMarker", parent, x);
+		Sprite(marker);
+		Box(marker, 1, true);
+		marker.AddComponent<SpawnMarkerBehavior>();
+		return marker;
 	}
 
 	Teleporter Teleporter(string name, float x, float y)
