@@ -26,7 +26,9 @@ namespace UnityEngine.UI
 	public class Image : Behaviour
 	{
 		public Color color = Color.white;
-		public float fillAmount = 1;
+		float fill = 1;
+		// as drawn: the fill stays between 0 and 1
+		public float fillAmount { get => fill; set => fill = Math.Clamp(value, 0, 1); }
 	}
 
 	public class Button : Behaviour
