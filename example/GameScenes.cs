@@ -62,6 +62,8 @@ public static class GameScenes
 	{
 		SceneWithCamera(GameState.MENU);
 		var canvas = Make("Canvas");
+		// joining is open in the menu too: the HUD bars need the Panel
+		Make("Panel", canvas.transform);
 		string[] names = { "Deathmatch", "TimeLimit", "KingOfTheDot" };
 		GameType[] types = { GameType.DEATHMATCH, GameType.TIMELIMIT, GameType.KINGOFTHEDOT };
 		for (int i = 0; i < names.Length; i++)

@@ -43,6 +43,8 @@ public static class Program
 
 	static bool Run(string[] words)
 	{
+		// names may hold spaces: NAME is the rest of the line
+		string name = string.Join(" ", words, 1, words.Length - 1);
 		switch (words[0])
 		{
 			case "press":
@@ -59,10 +61,10 @@ public static class Program
 				break;
 			case "select":
 			case "click":
-				var target = GameObject.Find(words[1]);
+				var target = GameObject.Find(name);
 				if (target == null)
 				{
-					Console.WriteLine("no active object " + words[1]);
+					Console.WriteLine("no active object " + name);
 					break;
 				}
 				EventSystem.current.SetSelectedGameObject(target);
@@ -80,10 +82,10 @@ public static class Program
 					Console.WriteLine(label);
 				break;
 			case "list":
-				var parent = words.Length > 1 ? GameObject.Find(words[1]) : null;
+				var parent = words.Length > 1 ? GameObject.Find(name) : null;
 				foreach (var t in UnityEngine.Object.FindObjectsOfType<Transform>())
 					if (parent == null ? words.Length == 1 && t.parent == null : t.parent == parent.transform)
-						Console.WriteLine($"{t.name} at ({t.position.x:0.0}, {t.position.y:0.0}) rotation {t.rotation.eulerAngles.z:0}");
+						Console.WriteLine(Describe(t));
 				break;
 			case "quit":
 				return true;
@@ -93,4 +95,25 @@ public static class Program
 		}
 		return false;
 	}
+
+	// what the screen would show of an object: its place, and where it has them, its sprite, image, text size and camera size
+	static string Describe(Transform t)
+	{
+		string line = $"{t.name} at ({t.position.x:0.0}, {t.position.y:0.0}) rotation {t.rotation.eulerAngles.z:0}";
+		var sprite = t.GetComponent<SpriteRenderer>();
+		if (sprite != null)
+			line += $" sprite {sprite.sprite?.name} colour {Rgb(sprite.color)}" + (sprite.enabled ? "" : " off");
+		var image = t.GetComponent<Image>();
+		if (image != null)
+			line += $" image {Rgb(image.color)} fill {image.fillAmount:0.00}";
+		var text = t.GetComponent<Text>();
+		if (text != null)
+			line += $" font {text.fontSize}";
+		var camera = t.GetComponent<Camera>();
+		if (camera != null)
+			line += $" size {camera.orthographicSize:0.0}";
+		return line;
+	}
+
+	static string Rgb(Color c) => $"({c.r:0.00}, {c.g:0.00}, {c.b:0.00})";
 }

@@ -162,6 +162,15 @@ public class MatchTests : GameTest
 	}
 
 	[Fact]
+	public void PlayerJoiningInTheMenuGetsAHudBar()
+	{
+		Boot();
+		Press("buttonStartP1");
+		Run(1);
+		Assert.Equal(1, GameObject.Find("Panel").transform.childCount);
+	}
+
+	[Fact]
 	public void MenuHighlightsTheSelectionAndExitQuits()
 	{
 		Boot();
