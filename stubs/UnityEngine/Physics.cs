@@ -30,7 +30,7 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>An axis-aligned box: its size times the scale; rotation is ignored.</summary>
+	/// <summary>The bounds of its size times the scale, turned by the transform's z rotation: exact for quarter turns.</summary>
 	public class BoxCollider2D : Collider2D
 	{
 		public Vector2 size = new Vector2(1, 1);
@@ -38,7 +38,10 @@ namespace UnityEngine
 		internal override (Vector2 min, Vector2 max) Box()
 		{
 			Vector3 scale = transform.lossyScale;
-			Vector2 half = new Vector2(Math.Abs(size.x * scale.x), Math.Abs(size.y * scale.y)) / 2;
+			float w = Math.Abs(size.x * scale.x), h = Math.Abs(size.y * scale.y);
+			double a = transform.rotation.eulerAngles.z * Math.PI / 180;
+			float cos = (float)Math.Abs(Math.Cos(a)), sin = (float)Math.Abs(Math.Sin(a));
+			Vector2 half = new Vector2(cos * w + sin * h, sin * w + cos * h) / 2;
 			Vector2 center = transform.position;
 			return (center - half, center + half);
 		}
