@@ -130,6 +130,11 @@ public class CombatTests : GameTest
 		Run(20);
 		Assert.True(Cat(2).transform.position.x > 8.3f);
 		Assert.Equal(6, Cat(1).transform.position.x);
+		// the wave runs 15 units a second of game time
+		var wave = GameObject.Find("Wave(Clone)").transform;
+		float waveX = wave.position.x;
+		Run(10);
+		Assert.Equal(3, wave.position.x - waveX, 1);
 		Trap(Cat(2).transform.position);
 		Run(2);
 		Assert.Null(Cat(2));
@@ -190,6 +195,12 @@ public class CombatTests : GameTest
 		Assert.NotEqual(on, obstacle.obstacleEnabled);
 		Run(5);
 		Assert.Equal(on, obstacle.obstacleEnabled);
+		// a timer that does not loop triggers once
+		timer.loopTrigger = false;
+		Run(7);
+		Assert.NotEqual(on, obstacle.obstacleEnabled);
+		Run(8);
+		Assert.NotEqual(on, obstacle.obstacleEnabled);
 
 		var lazer = Object.FindObjectsOfType<LazerWall>()[0];
 		bool lazerOn = lazer.lazerEnabled;
@@ -212,5 +223,22 @@ public class CombatTests : GameTest
 		part.transform.localPosition = Vector3.zero;
 		Run(1);
 		Assert.NotEqual(on, obstacle.obstacleEnabled);
+	}
+
+	[Fact]
+	public void ShortLitLazerDrawsALineFromItsStartToItsEnd()
+	{
+		StartArena();
+		var wrapper = Object.FindObjectsOfType<LazerWall>()[0].transform.parent.GetComponent<PrefabWrapper>();
+		wrapper.lazorEnd = wrapper.lazorStart + new Vector2(1.5f, 0);
+		wrapper.dirty = true;
+		Run(3);
+		var lazer = wrapper.prefabInstance.GetComponent<LazerWall>();
+		lazer.lazerEnabled = true;
+		lazer.enableWarming = 1;
+		Run(1);
+		var line = lazer.GetComponent<LineRenderer>();
+		Assert.Equal(2, line.positionCount);
+		Assert.All(Field<Vector3[]>(line, "positions"), p => Assert.False(float.IsNaN(p.x)));
 	}
 }

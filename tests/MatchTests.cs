@@ -46,6 +46,12 @@ public class MatchTests : GameTest
 		Assert.Equal(2 * free, timed);
 		Assert.NotNull(GameObject.Find("CrateLeft(Clone)  !replace"));
 		Assert.NotEmpty(GameObject.Find("BackgroundFiller").GetComponentsInChildren<SpriteRenderer>());
+		// a filler whose jitter throws a star out of its area leaves no star behind there
+		var filler = Object.Instantiate(GameObject.Find("BackgroundFiller")).GetComponent<AreaFiller>();
+		filler.randomize = 1;
+		var area = new Rect(new Vector2(1, 1), new Vector2(6, 6));
+		filler.SetFillRect(area);
+		Assert.All(filler.GetComponentsInChildren<Transform>(), t => Assert.True(t == filler.transform || area.Contains(t.position)));
 	}
 
 	[Fact]
@@ -178,6 +184,9 @@ public class MatchTests : GameTest
 		Run(1);
 		Assert.Equal(Color.grey, GameObject.Find("KingOfTheDot").GetComponent<Image>().color);
 		Assert.Equal(Color.white, GameObject.Find("Deathmatch").GetComponent<Image>().color);
+		GameObject.Find("Deathmatch").GetComponent<GameArenaIcon>().spriteSelected = null;
+		Run(1);
+		Assert.Equal(0, Engine.Errors);
 		bool quit = false;
 		System.Action onQuit = () => quit = true;
 		Application.quitting += onQuit;

@@ -36,12 +36,12 @@ public class AreaFiller : ITriggerable {
 
         for (float x = fillArea.min.x; x < fillArea.max.x; x += offsetX) {
             for (float y = fillArea.min.y; y < fillArea.max.y; y += offsetY) {
-                GameObject fillObj = Instantiate(fillPrefab, transform);
                 Vector3 pos = transform.position;
                 pos = new Vector3(pos.x + x + Random.Range(0, randomize) * offsetX, pos.y + y + Random.Range(0, randomize) * offsetY, pos.z);
                 if (!fillArea.Contains(pos)) {
                     continue;
                 }
+                GameObject fillObj = Instantiate(fillPrefab, transform);
                 fillObj.transform.position = pos;
                 objects.Add(fillObj);
             }

@@ -99,7 +99,7 @@ public class LazerWall : ITriggerable {
 		float angle = Mathf.Atan2 (dif.y, dif.x);
 		lazerCollider.transform.position = (end.transform.position + start.transform.position) * 0.5f;
 		lazerCollider.transform.rotation = Quaternion.Euler (0, 0, angle * Mathf.Rad2Deg);
-		numberOfLazerPoints = (int)(dist * 0.8f);
+		numberOfLazerPoints = Math.Max(2, (int)(dist * 0.8f));
 	}
 
 	public override bool OnTrigger (Trigger triggeringObject)

@@ -28,6 +28,7 @@ public class Timer : Trigger
 				TriggerTriggerables();
 			} else {
 				currentCoolDown = -1;
+				TriggerTriggerables();
 			}
 		}
 	}

@@ -39,7 +39,8 @@ public class GameArenaIcon : MonoBehaviour
         else
         {
             selected = false;
-            spriteSelected.GetComponent<Image>().color = Color.white;
+            if (spriteSelected != null)
+                spriteSelected.GetComponent<Image>().color = Color.white;
         }
     }
 

@@ -23,7 +23,7 @@ public class Push : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        transform.position += new Vector3(dir.x, dir.y, 0) * Time.deltaTime * waveSpeed * Time.deltaTime * 60;
+        transform.position += new Vector3(dir.x, dir.y, 0) * Time.deltaTime * waveSpeed;
         transform.localScale *= 1.0f + 0.05f * Time.deltaTime * 60;
         forceMagnitude *= 1.0f - 0.15f * Time.deltaTime * 60;
         sr.color = new Color(sr.color.r,sr.color.g,sr.color.b,sr.color.a * (1.0f - 0.15f * Time.deltaTime * 60));
