@@ -163,7 +163,9 @@ public class Player : MonoBehaviour {
 		if (state == PlayerState.ALIVE && ManagerBase<SpawnManager>.Get () != null) {
 			ManagerBase<SpawnManager>.Get ().DespawnCat (playerNumber);
 		}
-		ManagerBase<GUIManager>.Get ().DestroyUIBar (this);
+		if (ManagerBase<GUIManager>.Get () != null) {
+			ManagerBase<GUIManager>.Get ().DestroyUIBar (this);
+		}
 		if(ManagerBase<PlayerManager>.Get	() != null) {
 			ManagerBase<PlayerManager>.Get ().UnregisterPlayer (this);
 		}

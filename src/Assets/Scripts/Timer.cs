@@ -9,6 +9,7 @@ public class Timer : Trigger
 	// Use this for initialization
 	void Start ()
 	{
+		base.Start();
 		if (currentCoolDown == -1) {
 			currentCoolDown = cooldown;
 		}

@@ -8,7 +8,7 @@ public class Trigger : MonoBehaviour {
 	private List<LineRenderer> lineRenderers = new List<LineRenderer>();
 
 	// Use this for initialization
-	void Start () {
+	protected void Start () {
 		initLineRenderers();
 	}
 

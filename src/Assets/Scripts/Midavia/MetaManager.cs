@@ -39,7 +39,11 @@ public class MetaManager
 	public void Unregister(IManager manager)
 	{	
 		Type type = manager.GetType();
-		var foundManager = managers[type];
+		IManager foundManager;
+		if (!managers.TryGetValue(type, out foundManager))
+		{
+			return;
+		}
 		if (foundManager != manager)
 		{
 			throw new Exception("tried to unregister manager " + manager.name + " but it's not equal to the registered one");

@@ -189,8 +189,8 @@ public class RandomMapManager : ManagerBase<RandomMapManager>
 		int spawnId = UnityEngine.Random.Range(0, timerAmount - 1);
 		float tileSize = GetTileSize();
 		Vector2 offset = new Vector2(0, 0);
-		offset.x -= ((mapTileSizeX - 1) / 2f) * tileSize + tileOffset.x;
-		offset.y -= ((mapTileSizeY - 1) / 2f) * tileSize + tileOffset.y;
+		offset.x -= ((mapTileSizeX - 1) / 2f) * tileSize - tileOffset.x;
+		offset.y -= ((mapTileSizeY - 1) / 2f) * tileSize - tileOffset.y;
 		Vector2 currentPosition = new Vector2(offset.x, offset.y);
 		for (int y = 0; y < mapTileSizeY; y++)
 		{

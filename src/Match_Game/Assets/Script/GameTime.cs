@@ -39,7 +39,7 @@ public class GameTime : MonoBehaviour
         int total_hours = total_minutes / 60;
 
         string timestring = total_hours <= 0 ? string.Empty : total_hours.ToString().PadLeft(2, '0') + ":";
-        timestring += total_minutes % 60 <= 0 ? string.Empty : total_minutes.ToString().PadLeft(2, '0') + ":";
+        timestring += total_hours <= 0 && total_minutes % 60 <= 0 ? string.Empty : (total_minutes % 60).ToString().PadLeft(2, '0') + ":";
         timestring += ((int)seconds % 60).ToString().PadLeft(2, '0');
         timestring += " ";
         text.text = timestring;

@@ -99,6 +99,8 @@ public class LinkChain : MonoBehaviour
             link.UpdateMotion();
         }
         // Update ends
+        if (links.Count == 0)
+            return;
         if (source != null)
         {
             links[0].p = source.transform.position;

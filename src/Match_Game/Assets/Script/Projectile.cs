@@ -48,7 +48,8 @@ public class Projectile : MonoBehaviour
             Destroy(GetComponent<Collider2D>());
             Destroy(GetComponent<SpriteRenderer>());
             Destroy(GetComponent<Rigidbody2D>());
-            GetComponent<TrailRenderer>().sortingLayerName = "Default";
+            if (GetComponent<TrailRenderer>() != null)
+                GetComponent<TrailRenderer>().sortingLayerName = "Default";
             if (deleteAnimation != null)
             {
                 GameObject animObj = Instantiate(deleteAnimation, transform.position, Quaternion.identity);
