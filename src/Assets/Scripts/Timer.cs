@@ -26,11 +26,10 @@ public class Timer : Trigger
 		if (currentCoolDown <= 0) {
 			if(loopTrigger) {
 				currentCoolDown = cooldown;
-				TriggerTriggerables();
 			} else {
 				currentCoolDown = -1;
-				TriggerTriggerables();
 			}
+			TriggerTriggerables();
 		}
 	}
 
