@@ -69,13 +69,13 @@ public class CameraController : MonoBehaviour {
 
         // calculate how close the player is to any map border
         // This basically stretches our camera bounds by zoomingBorderExtend amount, making it fit best to our player group. 
-        float distToMinAxis = Mathf.Max(
+        float distToBorderX = Mathf.Max(
                                         camMin.x - (minPlayerPos.x - zoomingBorderExtend),
                                         maxPlayerPos.x - camMax.x + zoomingBorderExtend);
-        float distToMaxAxis = Mathf.Max(
+        float distToBorderY = Mathf.Max(
                                         camMin.y - (minPlayerPos.y - zoomingBorderExtend),
                                         maxPlayerPos.y - camMax.y + zoomingBorderExtend);
-        float zoomAmount = Mathf.Max(distToMinAxis, distToMaxAxis);
+        float zoomAmount = Mathf.Max(distToBorderX, distToBorderY);
         if (zoomAmount > 1)
             zoomAmount = 1;
         if (zoomAmount < -1)

@@ -4,7 +4,7 @@ using UnityEngine;
 [RequireComponent(typeof(Collider2D))]
 public class Spikes : ITriggerable {
 
-	bool enabled = false;
+	bool spikesEnabled = false;
 	public float enabledTime = 2f;
 	public Sprite spikesIn;
 	public Sprite spikesOut;
@@ -31,14 +31,14 @@ public class Spikes : ITriggerable {
 	}
 
 	public override bool OnTrigger(Trigger triggeringObject) {
-		if (!enabled) {
+		if (!spikesEnabled) {
 			renderer.sprite = spikesOut;
 			collider.enabled = true;
 		} else {
 			renderer.sprite = spikesIn;
 			collider.enabled = false;
 		}
-		enabled = !enabled;
+		spikesEnabled = !spikesEnabled;
 		return true;
 	}
 }

@@ -186,7 +186,7 @@ public class RandomMapManager : ManagerBase<RandomMapManager>
 
 	private void CreateTiles()
 	{
-		int spawnId = UnityEngine.Random.Range(0, timerAmount - 1);
+		int timerId = UnityEngine.Random.Range(0, timerAmount - 1);
 		float tileSize = GetTileSize();
 		Vector2 offset = new Vector2(0, 0);
 		offset.x -= ((mapTileSizeX - 1) / 2f) * tileSize - tileOffset.x;
@@ -206,7 +206,7 @@ public class RandomMapManager : ManagerBase<RandomMapManager>
 				foreach (GameObject triggerable in tileObj.freeTriggerables)
 				{
 					bool invert = inverseTriggerables;
-					if (spawnId == timerAmount - 1)
+					if (timerId == timerAmount - 1)
 					{
 						invert = !invert;
 					}
@@ -218,9 +218,9 @@ public class RandomMapManager : ManagerBase<RandomMapManager>
 							trigger.Trigger(null);
 						}
 					}
-					timersList[spawnId].triggerables.Add(triggerable);
-					spawnId = (spawnId + 1) % timerAmount;
-					timersList[spawnId].triggerables.Add(triggerable);
+					timersList[timerId].triggerables.Add(triggerable);
+					timerId = (timerId + 1) % timerAmount;
+					timersList[timerId].triggerables.Add(triggerable);
 				}
 			}
 
@@ -238,13 +238,13 @@ public class RandomMapManager : ManagerBase<RandomMapManager>
 	private void CreateBackground()
 	{
 		var tileSize = GetTileSize();
-		var tileSizeX = mapTileSizeX * tileSize;
-		var tileSizeY = mapTileSizeY * tileSize;
+		var sizeX = mapTileSizeX * tileSize;
+		var sizeY = mapTileSizeY * tileSize;
 		
 		if (backgroundPrefab != null)
 		{
 			var backgroundGO = Instantiate(backgroundPrefab, new Vector3(0,0), Quaternion.Euler(0,0,0), transform);
-			backgroundGO.transform.localScale = new Vector2(tileSizeX, tileSizeY);
+			backgroundGO.transform.localScale = new Vector2(sizeX, sizeY);
 			backgroundGO.name = "Background";
 		}
 
@@ -265,11 +265,11 @@ public class RandomMapManager : ManagerBase<RandomMapManager>
 			var spriteRend = borderGO.GetComponent<SpriteRenderer>();
 			if (emptyTile.name == "EmptyTileSquares")
 			{
-				spriteRend.size = new Vector2(tileSizeX+1, tileSizeY+1);
+				spriteRend.size = new Vector2(sizeX+1, sizeY+1);
 			}
 			else
 			{
-				spriteRend.size = new Vector2(tileSizeX, tileSizeY);
+				spriteRend.size = new Vector2(sizeX, sizeY);
 			}
 		}
 	}

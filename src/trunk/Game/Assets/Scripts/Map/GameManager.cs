@@ -48,10 +48,10 @@ public class GameManager : ManagerBase<GameManager>
     bool loadingGameArena;
 
     //methods
-    public void loadScene(int arenaID, LoadSceneMode mode = LoadSceneMode.Single)
+    public void loadScene(int sceneID, LoadSceneMode mode = LoadSceneMode.Single)
     {
         loadingGameArena = false;
-        operation = SceneManager.LoadSceneAsync(arenaID, mode);
+        operation = SceneManager.LoadSceneAsync(sceneID, mode);
         state = GameState.LOADING;
     }
 
