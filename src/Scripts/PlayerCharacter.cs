@@ -121,15 +121,15 @@ public class PlayerCharacter: MonoBehaviour {
         const float VELOCITY_MULTIPLIER = 50;
 
         // Velocity maximum
-        const float VELOCTIY_MAX = 10;
+        const float VELOCITY_MAX = 10;
 
         // Calculate our movement velocity based on our movement axis and the movement speed
         Vector2 moveVector = new Vector2(controller.GetMovement().x, controller.GetMovement().y);
         body2D.velocity = moveVector * VELOCITY_MULTIPLIER;
 
-        // Ensure our velocity is within -VELOCTIY_MAX and VELOCTIY_MAX
-        float x = Mathf.Max(Mathf.Min(body2D.velocity.x, VELOCTIY_MAX), -VELOCTIY_MAX);
-        float y = Mathf.Max(Mathf.Min(body2D.velocity.y, VELOCTIY_MAX), -VELOCTIY_MAX);
+        // Ensure our velocity is within -VELOCITY_MAX and VELOCITY_MAX
+        float x = Mathf.Max(Mathf.Min(body2D.velocity.x, VELOCITY_MAX), -VELOCITY_MAX);
+        float y = Mathf.Max(Mathf.Min(body2D.velocity.y, VELOCITY_MAX), -VELOCITY_MAX);
         body2D.velocity = new Vector2(x, y);
     }
 
@@ -149,7 +149,7 @@ public class PlayerCharacter: MonoBehaviour {
         return state;
     }
 
-    private void InstatiateDeathAnimation() {
+    private void InstantiateDeathAnimation() {
         float rotation = Random.Range(0, Mathf.PI * 2);
 
         var color = GetComponent<SpriteRenderer>().color;
@@ -187,12 +187,12 @@ public class PlayerCharacter: MonoBehaviour {
             lastEnemy = col.gameObject.GetComponent<Projectile>().GetShooter();
             calculateScore();
             SpawnManager.Get().DespawnCat(controller.ctrlNum);
-            InstatiateDeathAnimation();
+            InstantiateDeathAnimation();
         }
         else if (col.gameObject.tag == "trap") {
             calculateScore();
             SpawnManager.Get().DespawnCat(controller.ctrlNum);
-            InstatiateDeathAnimation();
+            InstantiateDeathAnimation();
         }
     }
 
@@ -200,7 +200,7 @@ public class PlayerCharacter: MonoBehaviour {
         if (col.gameObject.tag == "trap") {
             calculateScore();
             SpawnManager.Get().DespawnCat(controller.ctrlNum);
-            InstatiateDeathAnimation();
+            InstantiateDeathAnimation();
         }
     }
 

@@ -106,9 +106,9 @@ public class RandomMapManager : ManagerBase<RandomMapManager>
 				foreach (int angle in angles)
 				{
 					List<Vector2> changedList = new List<Vector2>();
-					RandomMapTileDesc randomMatTileDesc = new RandomMapTileDesc(tileCollection[tileId]);
-					randomMatTileDesc.SetRotation(angle);
-					bool success = SetTileAndNeighbors(new Vector2(tilePosX, tilePosY), randomMatTileDesc, ref changedList);
+					RandomMapTileDesc randomMapTileDesc = new RandomMapTileDesc(tileCollection[tileId]);
+					randomMapTileDesc.SetRotation(angle);
+					bool success = SetTileAndNeighbors(new Vector2(tilePosX, tilePosY), randomMapTileDesc, ref changedList);
 
 					if (success && ValidateMap())
 					{

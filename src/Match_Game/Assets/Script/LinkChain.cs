@@ -81,15 +81,15 @@ public class LinkChain : MonoBehaviour
     void UpdateLinks()
     {
         Link prevLink = null;
-        float restistance = 1; // Lower resistance makes chain wobblier
+        float resistance = 1; // Lower resistance makes chain wobblier
         // first update constants
         foreach (Link link in links)
         {
             if (prevLink != null)
             {
                 Vector2 deltaP = prevLink.p - link.p;
-                link.p += deltaP * 0.5f * restistance;
-                prevLink.p -= deltaP * 0.5f * restistance;
+                link.p += deltaP * 0.5f * resistance;
+                prevLink.p -= deltaP * 0.5f * resistance;
             }
             prevLink = link;
         }
