@@ -100,10 +100,8 @@ public class CameraController : MonoBehaviour {
         screenBottomLeft.z = 0;
         screenTopRight .z = 0;
 
-        Bounds scorebounds = new Bounds((screenBottomLeft + screenTopRight) * 0.5f,
+        return new Bounds((screenBottomLeft + screenTopRight) * 0.5f,
             new Vector3( Mathf.Abs(screenBottomLeft.x - screenTopRight.x),  
                 Mathf.Abs(screenBottomLeft.y - screenTopRight.y), 1));
-
-        return scorebounds;
     }
 }

@@ -108,7 +108,6 @@ namespace UnityEngine
 	{
 		public float x, y, width, height;
 		public Rect(Vector2 position, Vector2 size) { x = position.x; y = position.y; width = size.x; height = size.y; }
-		public Rect(Rect source) { this = source; }
 		public float xMin => x;
 		public float yMin => y;
 		public float xMax => x + width;

@@ -79,7 +79,7 @@ public class LazerWall : ITriggerable {
 		Vector3 dif = start.transform.position - end.transform.position;
 		dif /= numberOfLazerPoints - 1;
 		for(int i = 0; i < numberOfLazerPoints; i++) {
-			lazerPoints[i] = start.transform.position - dif * (float)i;
+			lazerPoints[i] = start.transform.position - dif * i;
 			lazerPoints[i] += new Vector3(UnityEngine.Random.Range(-lazerRandomization, lazerRandomization), UnityEngine.Random.Range(-lazerRandomization, lazerRandomization));
 			lazerPoints[i].z = 0;
 		}
@@ -91,7 +91,7 @@ public class LazerWall : ITriggerable {
 
 	void UpdateLaserCollider ()
 	{
-		Vector2 dif = (Vector2)end.transform.position - (Vector2)start.transform.position;
+		Vector2 dif = end.transform.position - start.transform.position;
 
 		float dist = dif.magnitude;
 		lazerCollider.size = new Vector2 (dist, 0.5f);

@@ -53,7 +53,7 @@ class RandomMapTileDesc {
 	
 	// helper
 	public void ResetVisitedState() {
-		foreach (ConnectionDirections dir in (ConnectionDirections[])Enum.GetValues(typeof(ConnectionDirections))) {
+		foreach (ConnectionDirections dir in Enum.GetValues(typeof(ConnectionDirections))) {
 			if(ConnectionDirectionHelper.GetConnectivityData(dir, definition).connectivity == ConnectivityState.no) {
 				visited[dir] = true;
 			}else{
@@ -93,7 +93,7 @@ class RandomMapTileDesc {
 
 	void CheckAllVisited() {
 		allVisited = false;
-		foreach (ConnectionDirections dir in (ConnectionDirections[])Enum.GetValues(typeof(ConnectionDirections))) {
+		foreach (ConnectionDirections dir in Enum.GetValues(typeof(ConnectionDirections))) {
 			if (!visited[dir]) {
 				return;
 			}
@@ -113,7 +113,7 @@ class RandomMapTileDesc {
 			return res;
 		}
 
-		foreach (ConnectionDirections direction in (ConnectionDirections[])Enum.GetValues(typeof(ConnectionDirections))) {
+		foreach (ConnectionDirections direction in Enum.GetValues(typeof(ConnectionDirections))) {
 			ConnectivityState connect = ConnectionDirectionHelper.GetConnectivityData(direction, definition).connectivity;
 			if (connect == connectivity) {
 				visited [direction] = true;
@@ -141,7 +141,7 @@ class RandomMapTileDesc {
 	}
 
 	public TileDefinition Create(MonoBehaviour parent, Vector2 pos) {
-		TileDefinition created = MonoBehaviour.Instantiate (definition, new Vector3(pos.x, pos.y), Quaternion.Euler (0, 0, rotation)) as TileDefinition;
+		TileDefinition created = MonoBehaviour.Instantiate (definition, new Vector3(pos.x, pos.y), Quaternion.Euler (0, 0, rotation));
 		created.name = definition.name + " (" + pos.x + "|" + pos.y + ")";
 		//need to set parent before not overwriting prefab values!
 		created.transform.parent = parent.transform;
@@ -200,7 +200,7 @@ class RandomMapTileDesc {
 	}
 
 	public ConnectionDirections GetAnyFreeDirection() {
-		foreach (ConnectionDirections dir in (ConnectionDirections[])Enum.GetValues(typeof(ConnectionDirections))) {
+		foreach (ConnectionDirections dir in Enum.GetValues(typeof(ConnectionDirections))) {
 			var connectivity = ConnectionDirectionHelper.GetConnectivityData(dir, definition);
 			if(connectivity.connectivity != ConnectivityState.no && connectivity.connectivity != ConnectivityState.semi) {
 				return ConvertOutgoingDirection(dir);

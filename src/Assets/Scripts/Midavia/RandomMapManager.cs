@@ -151,8 +151,7 @@ public class RandomMapManager : ManagerBase<RandomMapManager>
 		Vector2 offset = new Vector2(0, 0);
 		offset += tileOffset;
 		offset -= size / 2;
-		var rect = new Rect(offset, size);
-		return rect;
+		return new Rect(offset, size);
 	}
 
 	private float CalculateWeight(TileDefinition tile)
@@ -231,8 +230,7 @@ public class RandomMapManager : ManagerBase<RandomMapManager>
 	private float GetTileSize()
 	{
 		BoxCollider2D col = emptyTile.GetComponent<BoxCollider2D>();
-		var tileSize = col.size.x;
-		return tileSize;
+		return col.size.x;
 	}
 
 	private void CreateBackground()
@@ -253,8 +251,7 @@ public class RandomMapManager : ManagerBase<RandomMapManager>
 			var backgroundFillGO = Instantiate(backgroundFillPrefab, new Vector3(0,0, -4), Quaternion.Euler(0,0,0), transform);
 			backgroundFillGO.name = "BackgroundFiller";
 			AreaFiller fillArea = backgroundFillGO.GetComponent<AreaFiller>();
-			Rect rect = new Rect(GetMapSize());
-			fillArea.SetFillRect(rect);
+			fillArea.SetFillRect(GetMapSize());
 			fillArea.Fill();
 		}
 
